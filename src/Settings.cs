@@ -1,0 +1,56 @@
+using System;
+using System.CodeDom.Compiler;
+
+
+namespace ObjToB3d
+{
+    /// <summary>
+    /// Conversion setup of the application
+    /// </summary>
+    static class Settings
+    {
+        /// <summary>
+        ///  Indicates whether or not the normals should be exported
+        /// </summary>
+        public static bool ConvertNormals = true;
+        /// <summary>
+        /// No comment.
+        /// </summary>
+        public static bool DetectLightMode = true;
+        public static bool TwoSidedConvert = false;
+        /// <summary>
+        ///  Geometric scaling
+        /// </summary>
+        public static float Scale = 1.0f;
+        /// <summary>
+        ///  Blitz light mode
+        /// </summary>
+        public static B3dLightMode B3dColorMode = B3dLightMode.Ambient;
+        /// <summary>
+        ///  Blitz light mode
+        /// </summary>
+        public static B3dLightMode B3dTextureMode = B3dLightMode.Ambient;
+        /// <summary>
+        /// Blitz light mode
+        /// </summary>
+        public enum B3dLightMode
+        {
+            Ambient, Diffuse
+        }
+        public static Version Version = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version;
+        /// <summary>
+        /// Assumes the build number counts days since 1 January 2000; a build number of 100 gives
+        /// 10 April 2000.
+        /// </summary>
+        public static DateTime BuildDate = new DateTime(2000, 1, 1).AddDays((int)Version.Build);
+        /// <summary>
+        /// Built once, when the class is first used, so the conversion time shown is that moment
+        /// and not the time of each export.
+        /// </summary>
+        public static string ConversationHeader = "This header was created by Wavefront obj to b3d converter" +
+            "\nConversion: " + DateTime.Now.ToString() +
+            "\nVersion: " + Version.ToString() +
+            "\nRelease: " + BuildDate.ToShortDateString() +
+            "\nCopyright: pribeLor";        
+    }
+}
