@@ -3,8 +3,8 @@ using System.Linq;
 using System.IO;
 using System.Globalization;
 
-using ModelTypes;
-using Debug;
+using static ObjToB3d.ModelTypes;
+using static ObjToB3d.Debug;
 
 namespace ObjToB3d
 {
@@ -171,13 +171,13 @@ namespace ObjToB3d
                         float vx = 0.0f, vy = 0.0f, vz = 0.0f;
 
                         if (!TryParse(Terms[1], out vx))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         if (!TryParse(Terms[2], out vy))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         if (!TryParse(Terms[3], out vz))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         Array.Resize(ref Model.Vertices, Model.Vertices.Length + 1);
                         Model.Vertices[Model.Vertices.Length - 1] = new Vector3f(vx, vy, vz);
@@ -190,13 +190,13 @@ namespace ObjToB3d
                         float nx = 0.0f, ny = 0.0f, nz = 0.0f;
 
                         if (!TryParse(Terms[1], out nx))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         if (!TryParse(Terms[2], out ny))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         if (!TryParse(Terms[3], out nz))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         Array.Resize(ref Model.Normals, Model.Normals.Length + 1);
                         Model.Normals[Model.Normals.Length - 1] = new Vector3f(nx, ny, nz);
@@ -209,10 +209,10 @@ namespace ObjToB3d
                         float tu = 0.0f, tv = 0.0f;
 
                         if (!TryParse(Terms[1], out tu))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         if (!TryParse(Terms[2], out tv))
-                            return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                            return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                         Array.Resize(ref Model.Texels, Model.Texels.Length + 1);
                         Model.Texels[Model.Texels.Length - 1] = new Vector2f(tu, tv);
@@ -242,24 +242,24 @@ namespace ObjToB3d
 
                             // Indices are parsed as floats and truncated when stored.
                             if (!TryParse(Indexer[0], out V))
-                                return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                                return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                             if (!TryParse(Indexer[1], out T))
-                                return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                                return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                             if (!TryParse(Indexer[2], out N))
-                                return new DRESULT(DRESULT.Code.InvalidParameter, i + 1);
+                                return new DRESULT(INVALID_ARGUMENT, i + 1);
 
                             // Only the upper bound is checked, and only against elements read so
                             // far, so a face may refer only to earlier v, vt and vn lines.
                             if (Model.Vertices.Length < V)
-                                return new DRESULT(DRESULT.Code.WrongVertexReference, i + 1);
+                                return new DRESULT(INVALID_VERTEX_REFERENCE, i + 1);
 
                             if (Model.Texels.Length < T)
-                                return new DRESULT(DRESULT.Code.WrongTexelReference, i + 1);
+                                return new DRESULT(INVALID_TEXEL_REFERENCE, i + 1);
 
                             if (Model.Normals.Length < N)
-                                return new DRESULT(DRESULT.Code.WrongNormalReference, i + 1);
+                                return new DRESULT(INVALID_NORMAL_REFERENCE, i + 1);
 
                             // Indices in the file start at 1 and are stored starting at 0.
                             Model.Faces[Model.Faces.Length - 1].VertexIndex[u - 1] = (int)V - 1;
@@ -284,7 +284,7 @@ namespace ObjToB3d
 
                         // Tries the path as written, then relative to the .obj file's folder.
                         if (!MtlParse(FN, out Materials) && !MtlParse(Path.GetDirectoryName(FileName) + "\\" + FN, out Materials))
-                            return new DRESULT(DRESULT.Code.MissingMTLFile, i + 1);
+                            return new DRESULT(MTL_PARSE_FAILED, i + 1);
 
                         // A later mtllib replaces the materials of an earlier one; faces already
                         // read keep their indices into the old list.
@@ -315,7 +315,7 @@ namespace ObjToB3d
                         // The loop ends with CM equal to the count when no name matches, and this
                         // also fails when no library was loaded.
                         if(CM == Materials.Length)
-                            return new DRESULT(DRESULT.Code.UndefinedMaterialUsed, i + 1);
+                            return new DRESULT(MTL_NOT_FOUND, i + 1);
 
                         LastUsedMaterial = CM;
 
@@ -324,7 +324,7 @@ namespace ObjToB3d
                 }
             }
 
-            return new DRESULT(DRESULT.Code.NoError);
+            return new DRESULT(OK);
         }
         
     }
