@@ -55,9 +55,19 @@ namespace ObjToB3d
 			format.NumberDecimalSeparator = ".";
 
 			MeshBuilder[] builders = new MeshBuilder[0];
-			StreamWriter writer = new StreamWriter(FileName);
+			StreamWriter writer = null;
 
-			if (writer.BaseStream == null)
+			// The constructor throws when the file cannot be opened for writing, e.g. in a folder
+			// that does not exist, and the writer then stays null.
+			try
+			{
+				writer = new StreamWriter(FileName);
+			}
+			catch
+			{
+			}
+
+			if (writer?.BaseStream == null)
 			{
 				return new Debug.DRESULT(5);
 			}
@@ -188,15 +198,23 @@ namespace ObjToB3d
 						}
 					}
 
-					// When exactly one colour is black, the other colour is used.
+					// When one colour is black, the other colour is used. Only when both colours are
+					// set does the colour mode choose.
 					if (builders[i].AmbientColor.R == 0 && builders[i].AmbientColor.G == 0 && builders[i].AmbientColor.B == 0)
 					{
 						a_Color = builders[i].DiffuseColor;
 					}
-
-					if (builders[i].DiffuseColor.R == 0 && builders[i].DiffuseColor.G == 0 && builders[i].DiffuseColor.B == 0)
+					else if (builders[i].DiffuseColor.R == 0 && builders[i].DiffuseColor.G == 0 && builders[i].DiffuseColor.B == 0)
 					{
 						a_Color = builders[i].AmbientColor;
+					}
+					else if (Settings.B3dColorMode == Settings.B3dLightMode.Ambient)
+					{
+						a_Color = builders[i].AmbientColor;
+					}
+					else if (Settings.B3dColorMode == Settings.B3dLightMode.Diffuse)
+					{
+						a_Color = builders[i].DiffuseColor;
 					}
 				}
 				else

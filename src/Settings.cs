@@ -44,10 +44,9 @@ namespace ObjToB3d
         /// </summary>
         public static DateTime BuildDate = new DateTime(2000, 1, 1).AddDays((int)Version.Build);
         /// <summary>
-        /// Built once, when the class is first used, so the conversion time shown is that moment
-        /// and not the time of each export.
+        /// Built at each read, so the conversion time shown is the time of each export.
         /// </summary>
-        public static string ConversationHeader = "This header was created by Wavefront obj to b3d converter" +
+        public static string ConversationHeader => "This header was created by Wavefront obj to b3d converter" +
             "\nConversion: " + DateTime.Now.ToString() +
             "\nVersion: " + Version.ToString() +
             "\nRelease: " + BuildDate.ToShortDateString() +
