@@ -115,15 +115,21 @@ namespace ObjToB3d
 					for (int k = 0; k < Model.Faces[i].VertexIndex.Length; k++)
 					{
 						builders[j].Vertices[l + k] = Model.Vertices[Model.Faces[i].VertexIndex[k]];
-						// Normal and texel indices are read for every corner, so a face lacking
-						// them ends in the catch below.
-						builders[j].Normals[l + k] = Model.Normals[Model.Faces[i].NormalIndex[k]];
-						builders[j].Texels[l + k] = Model.Texels[Model.Faces[i].TexelIndex[k]];
+						// A corner without a normal or texel index (-1) keeps zeros there.
+						if (Model.Faces[i].NormalIndex[k] >= 0)
+						{
+							builders[j].Normals[l + k] = Model.Normals[Model.Faces[i].NormalIndex[k]];
+						}
+						if (Model.Faces[i].TexelIndex[k] >= 0)
+						{
+							builders[j].Texels[l + k] = Model.Texels[Model.Faces[i].TexelIndex[k]];
+						}
 					}
 				}
 			}
 			catch
 			{
+				writer.Close();
 				return new Debug.DRESULT(48);
 			}
 

@@ -252,15 +252,13 @@ namespace ObjToB3d
                         Model.Faces[Model.Faces.Length - 1].TexelIndex = new int[args.Length - 1];
                         for (int j = 1; j < args.Length; j++)
                         {
-                            // Each face corner must have the form v/t/n with at least two slashes.
-                            // A corner with fewer parts makes TempArgs too short and throws when
-                            // the missing part is read.
+                            // Each face corner has the form v, v/t, v//n or v/t/n.
                             string[] TempArgs = args[j].Split('/');
 
                             float ver = 0.0f, tex = 0.0f, nor = 0.0f;
                             TryParse(TempArgs[0], out ver);
-                            TryParse(TempArgs[1], out tex);
-                            TryParse(TempArgs[2], out nor);
+                            TryParse(TempArgs.Length > 1 ? TempArgs[1] : "", out tex);
+                            TryParse(TempArgs.Length > 2 ? TempArgs[2] : "", out nor);
 
                             // OBJ indices are 1-based and the arrays are 0-based, hence the minus
                             // one. A missing or empty index field (as in "1//3") fails to parse,
@@ -336,7 +334,7 @@ namespace ObjToB3d
             // no partial file behind.
             StreamWriter OutFile = new StreamWriter(OutFilePath);
             OutFile.WriteLine(";" + DateTime.Now.ToString());
-            OutFile.WriteLine(";File was converted from " + InFilePath + "with Wavefront obj to b3d converter");
+            OutFile.WriteLine(";File was converted from " + InFilePath + " with Wavefront obj to b3d converter");
             OutFile.WriteLine(";Version: 0.9");
             OutFile.WriteLine(";Copyright: pribeLor");
             // Each face becomes its own MeshBuilder block with its own copies of the vertices.
@@ -356,9 +354,8 @@ namespace ObjToB3d
                     OutFile.Write("Vertex {0}, {1}, {2}", Model.Vertices[Model.Faces[i].VertexIndex[j]].X.ToString(Nfi),
                                                           Model.Vertices[Model.Faces[i].VertexIndex[j]].Y.ToString(Nfi),
                                                           Model.Vertices[Model.Faces[i].VertexIndex[j]].Z.ToString(Nfi));
-                    // Normals is always true here, so every vertex line carries a normal. A face
-                    // without normal indices then uses -1 and throws.
-                    if (Normals)
+                    // A corner without a normal index (-1) gets a vertex line without a normal.
+                    if (Normals && Model.Faces[i].NormalIndex[j] >= 0)
                     {
                         OutFile.WriteLine(", {0}, {1}, {2}", Model.Normals[Model.Faces[i].NormalIndex[j]].X.ToString(Nfi),
                                                              Model.Normals[Model.Faces[i].NormalIndex[j]].Y.ToString(Nfi),
@@ -375,16 +372,20 @@ namespace ObjToB3d
                 // Only the diffuse colour is written. The ambient colour and ambient map are
                 // parsed but not used in the output.
                 OutFile.WriteLine("Color {0}, {1}, {2}", Model.Faces[i].DiffuseColor.R, Model.Faces[i].DiffuseColor.G, Model.Faces[i].DiffuseColor.B);
-                // Texture coordinates are written only for faces whose material has a diffuse map.
-                // They are keyed by the same local vertex numbers.
+                // Texture coordinates are written only for faces whose material has a diffuse map,
+                // and only for corners with a texel index. They are keyed by the same local
+                // vertex numbers.
                 if (Model.Faces[i].DiffuseMapPath != null)
                 {
                     OutFile.WriteLine("[Texture]");
                     OutFile.WriteLine("Load " + Model.Faces[i].DiffuseMapPath);
                     for (int j = 0; j < Model.Faces[i].VertexIndex.Length; j++)
                     {
-                        OutFile.WriteLine("Coordinates {0}, {1}, {2}", j, Model.Texels[Model.Faces[i].TexelIndex[j]].X.ToString(Nfi),
-                                                                          Model.Texels[Model.Faces[i].TexelIndex[j]].Y.ToString(Nfi));
+                        if (Model.Faces[i].TexelIndex[j] >= 0)
+                        {
+                            OutFile.WriteLine("Coordinates {0}, {1}, {2}", j, Model.Texels[Model.Faces[i].TexelIndex[j]].X.ToString(Nfi),
+                                                                              Model.Texels[Model.Faces[i].TexelIndex[j]].Y.ToString(Nfi));
+                        }
                     }
                 }
             }

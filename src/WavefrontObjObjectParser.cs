@@ -233,8 +233,8 @@ namespace ObjToB3d
 
                         for (int u = 1; u < Terms.Length; u++)
                         {
-                            // Every corner must have the v/t/n form with all three parts; forms
-                            // like "1//2" or a plain "1" fail to parse or index out of range.
+                            // A corner has the form v, v/t, v//n or v/t/n; a missing texel or
+                            // normal part stays 0.
                             string[] Indexer = Terms[u].Split('/');
 
 
@@ -244,24 +244,35 @@ namespace ObjToB3d
                             if (!TryParse(Indexer[0], out V))
                                 return new DRESULT(INVALID_ARGUMENT, i + 1);
 
-                            if (!TryParse(Indexer[1], out T))
+                            if (Indexer.Length > 1 && Indexer[1] != "" && !TryParse(Indexer[1], out T))
                                 return new DRESULT(INVALID_ARGUMENT, i + 1);
 
-                            if (!TryParse(Indexer[2], out N))
+                            if (Indexer.Length > 2 && !TryParse(Indexer[2], out N))
                                 return new DRESULT(INVALID_ARGUMENT, i + 1);
 
-                            // Only the upper bound is checked, and only against elements read so
-                            // far, so a face may refer only to earlier v, vt and vn lines.
-                            if (Model.Vertices.Length < V)
+                            // A negative index counts back from the last element read so far.
+                            if (V < 0)
+                                V += Model.Vertices.Length + 1;
+
+                            if (T < 0)
+                                T += Model.Texels.Length + 1;
+
+                            if (N < 0)
+                                N += Model.Normals.Length + 1;
+
+                            // Indices are checked only against elements read so far, so a face
+                            // may refer only to earlier v, vt and vn lines.
+                            if (V < 1 || Model.Vertices.Length < V)
                                 return new DRESULT(INVALID_VERTEX_REFERENCE, i + 1);
 
-                            if (Model.Texels.Length < T)
+                            if (T < 0 || Model.Texels.Length < T)
                                 return new DRESULT(INVALID_TEXEL_REFERENCE, i + 1);
 
-                            if (Model.Normals.Length < N)
+                            if (N < 0 || Model.Normals.Length < N)
                                 return new DRESULT(INVALID_NORMAL_REFERENCE, i + 1);
 
-                            // Indices in the file start at 1 and are stored starting at 0.
+                            // Indices in the file start at 1 and are stored starting at 0, so a
+                            // missing texel or normal is stored as -1.
                             Model.Faces[Model.Faces.Length - 1].VertexIndex[u - 1] = (int)V - 1;
                             Model.Faces[Model.Faces.Length - 1].TexelIndex[u - 1] = (int)T - 1;
                             Model.Faces[Model.Faces.Length - 1].NormalIndex[u - 1] = (int)N - 1;

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using System.Threading;
+using System.Windows.Forms;
 using Xunit;
 
 namespace ObjToB3d.Tests
@@ -31,11 +32,38 @@ namespace ObjToB3d.Tests
 		}
 
 		[Fact]
+		public void CornersWithoutTexelOrNormalConvert()
+		{
+			string obj = "mtllib m.mtl\n" + TestFiles.Triangle + "usemtl tex\nf 1 2 3\nf 1//1 2//1 3//1\nf 1/1 2/2 3/3\n";
+			string folder = TestFiles.Folder("a.obj", obj, "m.mtl", TestFiles.ModelMtl);
+			Settings.ConvertNormals = true;
+
+			Assert.Equal(Debug.OK, Conversion.Generate(Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.b3d")).Message);
+
+			string[] lines = File.ReadAllLines(Path.Combine(folder, "a.b3d"));
+			Assert.Contains("Vertex 1, 0, 0, 0, 0, 0", lines);
+			Assert.Contains("Vertex 1, 0, 0, 0, 0, 1", lines);
+			Assert.Contains("Coordinates 8, 0, -0.25", lines);
+		}
+
+		[Fact]
+		public void OldConversionTakesCornersWithoutTexelOrNormal()
+		{
+			string folder = TestFiles.Folder("a.obj", TestFiles.Triangle + TestFiles.Face + "f 1 2 3\n");
+
+			Assert.True(OldConversion.Generate(new ProgressBar(), Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.b3d"), out string[] errors));
+			Assert.Equal(new[] { "Vertex 0, 1, 0, 0, 0, 1", "Vertex 0, 1, 0" }, File.ReadAllLines(Path.Combine(folder, "a.b3d")).Where(l => l.StartsWith("Vertex 0, 1")));
+		}
+
+		[Fact]
 		public void WriterReportsFacesItCannotGroupAndOutputItCannotOpen()
 		{
 			string folder = TestFiles.Folder("plain.obj", TestFiles.Triangle + TestFiles.Face, "model.obj", TestFiles.ModelObj, "m.mtl", TestFiles.ModelMtl);
 
 			Assert.Equal(Debug.EQUALIZATION_ERROR, Conversion.Generate(Path.Combine(folder, "plain.obj"), Path.Combine(folder, "plain.b3d")).Message);
+			using (new FileStream(Path.Combine(folder, "plain.b3d"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
+			{
+			}
 			Assert.Equal(Debug.CANNOT_WRITE_FILE, Conversion.Generate(Path.Combine(folder, "model.obj"), Path.Combine(folder, "missing", "model.b3d")).Message);
 		}
 
