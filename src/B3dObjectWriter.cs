@@ -69,7 +69,7 @@ namespace ObjToB3d
 
 			if (writer?.BaseStream == null)
 			{
-				return new Debug.DRESULT(5);
+				return new Debug.DRESULT(Debug.CANNOT_WRITE_FILE);
 			}
 
 			// Every header line is prefixed with ';' so that B3D reads it as a comment.
@@ -130,7 +130,7 @@ namespace ObjToB3d
 			catch
 			{
 				writer.Close();
-				return new Debug.DRESULT(48);
+				return new Debug.DRESULT(Debug.EQUALIZATION_ERROR);
 			}
 
 			for (int i = 0; i < builders.Length; i++)
@@ -274,7 +274,7 @@ namespace ObjToB3d
 			}
 
 			writer.Close();
-			return new Debug.DRESULT(0);
+			return new Debug.DRESULT(Debug.OK);
 		}
 	}
 }

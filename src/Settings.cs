@@ -42,7 +42,7 @@ namespace ObjToB3d
         /// Assumes the build number counts days since 1 January 2000; a build number of 100 gives
         /// 10 April 2000.
         /// </summary>
-        public static DateTime BuildDate = new DateTime(2000, 1, 1).AddDays((int)Version.Build);
+        public static DateTime BuildDate = new DateTime(2000, 1, 1).AddDays(Version.Build);
         /// <summary>
         /// Built at each read, so the conversion time shown is the time of each export.
         /// </summary>
