@@ -73,7 +73,7 @@ namespace ObjToB3d
 			}
 
 			// Every header line is prefixed with ';' so that B3D reads it as a comment.
-			writer.WriteLine(";" + Settings.ConversationHeader.Replace("\n", "\n;"));
+			writer.WriteLine(";" + Settings.ConversionHeader.Replace("\n", "\n;"));
 
 			try
 			{

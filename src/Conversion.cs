@@ -25,7 +25,7 @@ namespace ObjToB3d
 				case ".obj":
 					r = WavefrontObjObjectParser.Load(InFilePath, out Model);
 
-					if (r.Message != Debug.OK)
+					if (r.Code != Debug.OK)
 					{
 						return r;
 					}
@@ -39,7 +39,7 @@ namespace ObjToB3d
 				case ".b3d":
 					r = B3dObjectWriter.Write(OutFilePath, Model);
 
-					if (r.Message != Debug.OK)
+					if (r.Code != Debug.OK)
 					{
 						return r;
 					}

@@ -26,19 +26,19 @@ namespace ObjToB3d
 			/// <summary>
 			/// LineNumber stays 0 when a code is not tied to a source line.
 			/// </summary>
-			public long Message;
+			public long Code;
 			public int LineNumber;
 
-			public DRESULT(long l)
+			public DRESULT(long code)
 			{
-				Message = l;
+				Code = code;
 				LineNumber = 0;
 			}
 
-			public DRESULT(long l, int i)
+			public DRESULT(long code, int lineNumber)
 			{
-				Message = l;
-				LineNumber = i;
+				Code = code;
+				LineNumber = lineNumber;
 			}
 		}
 	}

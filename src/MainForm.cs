@@ -126,7 +126,7 @@ namespace ObjToB3d
 			Languages.Language lang = Language;
 			Debug.DRESULT r = Conversion.Generate(fromBox.Text, toBox.Text);
 
-			if (r.Message == Debug.OK)
+			if (r.Code == Debug.OK)
 			{
 				resultBox.Text = lang.CONVERSION_SUCCEEDED;
 				statusLabel.Text = lang.DONE;
@@ -134,8 +134,8 @@ namespace ObjToB3d
 			}
 
 			// Each *_MESSAGE text is found through the name of the Debug constant of the code.
-			string code = typeof(Debug).GetFields().First(f => (long)f.GetValue(null) == r.Message).Name;
-			string text = lang.CONVERSION_FAILED + r.Message + Environment.NewLine;
+			string code = typeof(Debug).GetFields().First(f => (long)f.GetValue(null) == r.Code).Name;
+			string text = lang.CONVERSION_FAILED + r.Code + Environment.NewLine;
 
 			if (r.LineNumber != 0)
 			{

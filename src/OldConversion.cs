@@ -343,12 +343,12 @@ namespace ObjToB3d
             {
                 OutFile.WriteLine();
                 OutFile.WriteLine("[MeshBuilder]");
-                string VertIndecies = "";
+                string VertIndices = "";
                 for (int j = 0; j < Model.Faces[i].VertexIndex.Length; j++)
                 {
                     // Builds a list such as "0, 1, 2, ". The trailing ", " is cut off by the
                     // Substring below.
-                    VertIndecies += j.ToString() + ", ";
+                    VertIndices += j.ToString() + ", ";
                     // Nfi makes the output use "." as the decimal separator whatever the current
                     // culture is.
                     OutFile.Write("Vertex {0}, {1}, {2}", Model.Vertices[Model.Faces[i].VertexIndex[j]].X.ToString(Nfi),
@@ -368,7 +368,7 @@ namespace ObjToB3d
                 }
                 // A face line with no corners would make the length negative and throw in
                 // Substring.
-                OutFile.WriteLine("Face " + VertIndecies.Substring(0, VertIndecies.Length - 2));
+                OutFile.WriteLine("Face " + VertIndices.Substring(0, VertIndices.Length - 2));
                 // Only the diffuse colour is written. The ambient colour and ambient map are
                 // parsed but not used in the output.
                 OutFile.WriteLine("Color {0}, {1}, {2}", Model.Faces[i].DiffuseColor.R, Model.Faces[i].DiffuseColor.G, Model.Faces[i].DiffuseColor.B);

@@ -46,7 +46,7 @@ namespace ObjToB3d
         /// <summary>
         /// Built at each read, so the conversion time shown is the time of each export.
         /// </summary>
-        public static string ConversationHeader => "This header was created by Wavefront obj to b3d converter" +
+        public static string ConversionHeader => "This header was created by Wavefront obj to b3d converter" +
             "\nConversion: " + DateTime.Now.ToString() +
             "\nVersion: " + Version.ToString() +
             "\nRelease: " + BuildDate.ToShortDateString() +

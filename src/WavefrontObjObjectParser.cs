@@ -106,28 +106,28 @@ namespace ObjToB3d
 
                     case "map_ka":
 
-                        string AmbientMapClr = "";
+                        string AmbientMapPath = "";
 
                         // Rejoins the remaining terms with single spaces so a map path containing
                         // spaces survives the split; runs of spaces collapse to one.
                         for (int u = 1; u < Terms.Length - 1; u++)
-                            AmbientMapClr += Terms[u] + " ";
+                            AmbientMapPath += Terms[u] + " ";
 
-                        AmbientMapClr += Terms[Terms.Length - 1];
+                        AmbientMapPath += Terms[Terms.Length - 1];
 
-                        Materials[Materials.Length - 1].AmbientMapPath = AmbientMapClr;
+                        Materials[Materials.Length - 1].AmbientMapPath = AmbientMapPath;
                         break;
 
                     case "map_kd":
 
-                        string DiffuseMapClr = "";
+                        string DiffuseMapPath = "";
 
                         for (int u = 1; u < Terms.Length - 1; u++)
-                            DiffuseMapClr += Terms[u] + " ";
+                            DiffuseMapPath += Terms[u] + " ";
 
-                        DiffuseMapClr += Terms[Terms.Length - 1];
+                        DiffuseMapPath += Terms[Terms.Length - 1];
 
-                        Materials[Materials.Length - 1].DiffuseMapPath = DiffuseMapClr;
+                        Materials[Materials.Length - 1].DiffuseMapPath = DiffuseMapPath;
                         break;
 
                 }

@@ -18,7 +18,7 @@ namespace ObjToB3d.Tests
 		{
 			Debug.DRESULT r = WavefrontObjObjectParser.Load(Path.Combine(TestFiles.Folder("a.obj", obj), "a.obj"), out ModelTypes.Model model);
 
-			Assert.Equal(code, r.Message);
+			Assert.Equal(code, r.Code);
 			Assert.Equal(line, r.LineNumber);
 		}
 
@@ -27,8 +27,8 @@ namespace ObjToB3d.Tests
 		{
 			string folder = TestFiles.Folder("a.OBJ", TestFiles.Triangle, "a.obj", TestFiles.Triangle);
 
-			Assert.Equal(Debug.INVALID_EXTENSION, Conversion.Generate(Path.Combine(folder, "a.OBJ"), Path.Combine(folder, "a.b3d")).Message);
-			Assert.Equal(Debug.INVALID_EXTENSION, Conversion.Generate(Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.txt")).Message);
+			Assert.Equal(Debug.INVALID_EXTENSION, Conversion.Generate(Path.Combine(folder, "a.OBJ"), Path.Combine(folder, "a.b3d")).Code);
+			Assert.Equal(Debug.INVALID_EXTENSION, Conversion.Generate(Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.txt")).Code);
 		}
 
 		[Fact]
@@ -38,7 +38,7 @@ namespace ObjToB3d.Tests
 			string folder = TestFiles.Folder("a.obj", obj, "m.mtl", TestFiles.ModelMtl);
 			Settings.ConvertNormals = true;
 
-			Assert.Equal(Debug.OK, Conversion.Generate(Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.b3d")).Message);
+			Assert.Equal(Debug.OK, Conversion.Generate(Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.b3d")).Code);
 
 			string[] lines = File.ReadAllLines(Path.Combine(folder, "a.b3d"));
 			Assert.Contains("Vertex 1, 0, 0, 0, 0, 0", lines);
@@ -60,11 +60,11 @@ namespace ObjToB3d.Tests
 		{
 			string folder = TestFiles.Folder("plain.obj", TestFiles.Triangle + TestFiles.Face, "model.obj", TestFiles.ModelObj, "m.mtl", TestFiles.ModelMtl);
 
-			Assert.Equal(Debug.EQUALIZATION_ERROR, Conversion.Generate(Path.Combine(folder, "plain.obj"), Path.Combine(folder, "plain.b3d")).Message);
+			Assert.Equal(Debug.EQUALIZATION_ERROR, Conversion.Generate(Path.Combine(folder, "plain.obj"), Path.Combine(folder, "plain.b3d")).Code);
 			using (new FileStream(Path.Combine(folder, "plain.b3d"), FileMode.Open, FileAccess.ReadWrite, FileShare.None))
 			{
 			}
-			Assert.Equal(Debug.CANNOT_WRITE_FILE, Conversion.Generate(Path.Combine(folder, "model.obj"), Path.Combine(folder, "missing", "model.b3d")).Message);
+			Assert.Equal(Debug.CANNOT_WRITE_FILE, Conversion.Generate(Path.Combine(folder, "model.obj"), Path.Combine(folder, "missing", "model.b3d")).Code);
 		}
 
 		[Fact]
@@ -78,7 +78,7 @@ namespace ObjToB3d.Tests
 			Settings.B3dTextureMode = Settings.B3dLightMode.Diffuse;
 			Settings.B3dColorMode = Settings.B3dLightMode.Diffuse;
 
-			Assert.Equal(Debug.OK, Conversion.Generate(Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.b3d")).Message);
+			Assert.Equal(Debug.OK, Conversion.Generate(Path.Combine(folder, "a.obj"), Path.Combine(folder, "a.b3d")).Code);
 
 			string[] lines = File.ReadAllLines(Path.Combine(folder, "a.b3d"));
 			Assert.Equal(new[] { "Load a.png", "Load b.png", "Color 0, 255, 0", "Color 255, 0, 0" }, lines.Where(l => l.StartsWith("Load") || l.StartsWith("Color")));
