@@ -13,9 +13,6 @@ namespace ObjToB3d
         ///  Indicates whether or not the normals should be exported
         /// </summary>
         public static bool ConvertNormals = true;
-        /// <summary>
-        /// No comment.
-        /// </summary>
         public static bool DetectLightMode = true;
         public static bool TwoSidedConvert = false;
         /// <summary>

@@ -148,10 +148,6 @@ namespace ObjToB3d
             // Faces before any usemtl line use material 0.
             int LastUsedMaterial = 0;
 
-            // No comment.
-            System.Globalization.NumberFormatInfo provider = new NumberFormatInfo();
-            provider.NumberDecimalSeparator = ".";
-
             string[] source = File.ReadAllLines(FileName);
 
             for (int i = 0; i < source.Length; i++)
